@@ -50,7 +50,12 @@ public static class Scenes
         shop.Bars = Many(5, i => WithImage(Child("Bar" + i, null)).GetComponent<Image>());
         shop.BarsMaxAvailable = Many(5, i => WithImage(Child("Cap" + i, null)).GetComponent<Image>());
         shop.UpgradeButtons = Many(5, i => Child("Upgrade" + i, "Upgrade"));
-        shop.Maxupdates = Many(5, i => Obj("Max" + i + "Text", Child("Max" + i, null), "").transform.parent.gameObject);
+        shop.Maxupdates = Many(5, i =>
+        {
+            var max = Child("Max" + i, null);
+            Obj("Max" + i + "Text", max, "");
+            return max;
+        });
         shop.UpgradeCostTexts = Many(5, i => Child("Price" + i).GetComponent<Text>());
         shop.BuyButton = Child("Buy", "Buy");
         shop.noMoney = Child("NoMoney", "Not enough money", false);
