@@ -36,7 +36,7 @@ namespace UnityEngine
             foreach (var b in now)
                 if (b.Live && b.started) b.Send("Update");
             foreach (var c in coroutines.ToList())
-                if (!c.done && c.frame < frame && Time.time + 1e-4f >= c.resumeAt && !c.owner.destroyed) c.Step();
+                if (c.frame < frame && Time.time + 1e-4f >= c.resumeAt && !c.owner.destroyed) c.Step();
             coroutines.RemoveAll(c => c.done || c.owner.destroyed);
             Input.keys.Clear();
         }
