@@ -160,6 +160,7 @@ public class BotController : MonoBehaviour
 
     /// <summary>
     /// A 12 speed drops to 7 after 0.3s, to 0 after another 0.5s, and returns to 12 after 2s.
+    /// The hold takes its share off and gives it back, so a pickup that starts or ends meanwhile still counts.
     /// </summary>
     IEnumerator Fail()
     {
@@ -169,9 +170,9 @@ public class BotController : MonoBehaviour
             CurrentBotSpeed -= 5f;
         yield return new WaitForSeconds(.5f);
         float cps = CurrentBotSpeed;
-        CurrentBotSpeed = 0;
+        CurrentBotSpeed -= cps;
         yield return new WaitForSeconds(2f);
-        CurrentBotSpeed = cps + 5f;
+        CurrentBotSpeed += cps + 5f;
         isFail = false;
         AnimHorse.SetBool("penalty", false);
     }

@@ -380,7 +380,7 @@ public class JobTests
     [Fact]
     public void RivalStumble_AfterLowBarrier_DropsSpeedStopsAndGivesItBack()
     {
-        var bot = Race().bots[0];
+        var bot = Race(seed: 3).bots[0];
         float speed = bot.CurrentBotSpeed;
         UnityEngine.Random.InitState(14);
         Touch("Bot0", "T1Down");
@@ -392,5 +392,18 @@ public class JobTests
         Wait(2f);
         Assert.Equal(speed, bot.CurrentBotSpeed);
         Assert.False(bot.isFail);
+
+        // A pickup that ends while the stumble holds the speed at 0, or one taken then, leaves nothing behind.
+        Touch("Bot0", "SpeedUp");
+        UnityEngine.Random.InitState(14);
+        Touch("Bot0", "T1Down");
+        Wait(3f);
+        Assert.Equal(speed, bot.CurrentBotSpeed);
+        UnityEngine.Random.InitState(14);
+        Touch("Bot0", "T1Down");
+        Wait(2f);
+        Touch("Bot0", "SpeedDown");
+        Wait(2f);
+        Assert.Equal(speed, bot.CurrentBotSpeed);
     }
 }
