@@ -135,7 +135,7 @@ public class ShopManager : MonoBehaviour
 			selectedmaterial = 0;
 		}
 
-		PlayerPrefs.SetInt("material", i);
+		PlayerPrefs.SetInt("material", selectedmaterial);
 	}
 
 	/// <summary>

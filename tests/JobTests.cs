@@ -240,12 +240,14 @@ public class JobTests
         shop.SetMaterial(1);
         Assert.Equal(50, PlayerPrefs.GetInt("money"));
         Assert.Equal(0, shop.selectedmaterial);
+        Assert.Equal(0, PlayerPrefs.GetInt("material"));
         Assert.True(Shown("Lock1"));
 
         shop.GiveHimSomeMoney(950);
         shop.BTN_ChangeHelicopter(1);
         shop.SetMaterial(3);
         Assert.Equal(0, shop.selectedmaterial);
+        Assert.Equal(0, PlayerPrefs.GetInt("material"));
         shop.BTN_ChangeHelicopter(-1);
         shop.SetMaterial(2);
         shop.SetMaterial(0);
