@@ -8,10 +8,10 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// One test a job of JOBS.md, through the example's scenes as the host loads and plays them.
-public class JobTests
+/// The game as the host loads and plays it, through the example's scenes.
+public class GameTests
 {
-    public JobTests()
+    public GameTests()
     {
         Scenes.Register();
         PlayerPrefs.DeleteAll();
