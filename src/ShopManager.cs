@@ -202,9 +202,9 @@ public class ShopManager : MonoBehaviour
 			int maxavailable = PlayerPrefs.GetInt("upgrademax_" + selectedanimal + "_" + i);
 
 			// Eight levels per stat, so level 3 fills 3/8 = 0.375.
-			Bars[i].fillAmount = (float)selected / 8f;
+			Bars[i].fillAmount = selected / 8f;
 			// Shades the part above the cap. A cap of 2 shades 1 - 2/8 = 0.75.
-			BarsMaxAvailable[i].fillAmount = 1f - (float)PlayerPrefs.GetInt("upgrademax_" + selectedanimal + "_" + i) / 8f;
+			BarsMaxAvailable[i].fillAmount = 1f - PlayerPrefs.GetInt("upgrademax_" + selectedanimal + "_" + i) / 8f;
 
 			if (selected < 8)
 			{
@@ -409,7 +409,7 @@ public class ShopManager : MonoBehaviour
 	{
 		selectedanimal += next;
 		SetMaterial(i);
-		PlayerPrefs.SetInt("material", (int)0);
+		PlayerPrefs.SetInt("material", 0);
 		PlayerPrefs.SetInt("selectedanimal", selectedanimal);
 		UpdateShopWindow();
 	}
