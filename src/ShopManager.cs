@@ -434,7 +434,6 @@ public class ShopManager : MonoBehaviour
 
 	private void UpdateStars()
 	{
-		int levelEnded = PlayerPrefs.GetInt("LevelEnded" , -1);
 		for (int i = 0; i < trases.Length; i++)
 		{
 			trases[i].OpenStar(PlayerPrefs.GetInt("levelStars" + i, -1));
@@ -465,8 +464,6 @@ public class ShopManager : MonoBehaviour
 		
 	public void BTN_BuyHelicopter()
 	{
-		
-		string key = "helicopterbought_" + selectedanimal;
 		
 		if (Buy(HelicoptersCost[selectedanimal]))
 		{
