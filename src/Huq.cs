@@ -31,8 +31,8 @@ public class Huq : MonoBehaviour
                       AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
                       AndroidJavaObject application = activity.Call<AndroidJavaObject>("getApplication");
                       using(AndroidJavaClass HISourceKit = new AndroidJavaClass("io.huq.sourcekit.HISourceKit")) {
-                           using(AndroidJavaObject soureKitInstance = HISourceKit.CallStatic<AndroidJavaObject>("getInstance")) {
-                                soureKitInstance.Call("recordWithAPIKey",apiKey,application);
+                           using(AndroidJavaObject sourceKitInstance = HISourceKit.CallStatic<AndroidJavaObject>("getInstance")) {
+                                sourceKitInstance.Call("recordWithAPIKey",apiKey,application);
                            }
                       }
                   }
