@@ -6,20 +6,20 @@ namespace MivoNor {
 		public GameObject[] menu;
 		public GameObject btn1;
 		public GameObject btn2;
-		private bool	b;
+		private bool	anyMenuOpen;
 
 		// Update is called once per frame
 		void Update () {
 			// Reset each frame so the buttons hide as soon as no menu is open.
-			b = false;
+			anyMenuOpen = false;
 			foreach (GameObject m in menu) {
 				// Null entries in the array are skipped rather than throwing.
 				if (m != null && m.activeSelf) {
-					b = true;
+					anyMenuOpen = true;
 				}
 			}
 
-			if (b) {
+			if (anyMenuOpen) {
 				// SetActive is only called when the state actually differs.
 				if (btn1 != null && btn1.activeSelf == false) {
 					btn1.SetActive (true);
