@@ -204,7 +204,7 @@ public class ShopManager : MonoBehaviour
 			// Eight levels per stat, so level 3 fills 3/8 = 0.375.
 			Bars[i].fillAmount = selected / 8f;
 			// Shades the part above the cap. A cap of 2 shades 1 - 2/8 = 0.75.
-			BarsMaxAvailable[i].fillAmount = 1f - PlayerPrefs.GetInt("upgrademax_" + selectedanimal + "_" + i) / 8f;
+			BarsMaxAvailable[i].fillAmount = 1f - maxavailable / 8f;
 
 			if (selected < 8)
 			{
